@@ -12,7 +12,7 @@ public class AnimatronicMind : MonoBehaviour
 
     private MonsterVision vision;
 
-    private RoomWithHideouts[] mahPath = null;
+    private RoomScript[] mahPath = null;
 
     [SerializeField] private System.Collections.Generic.List<GameObject> m_rageIndicators;
     [SerializeField] private Collider m_sensor;

@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour {
 	{
 		//Randomly spawn bots
 		//-----------------------------------------
-		List<RoomWithHideouts> rooms = gameRooms.OrderBy(_ => Random.value).ToList();
+		List<RoomScript> rooms = gameRooms.OrderBy(_ => Random.value).ToList();
 		List<GameObject> bots = botPrefabs.OrderBy(_ => Random.value).ToList();
 		for(int i=0; i<2; i++) Instantiate(bots[i], rooms[i].transform.position, Quaternion.identity);
 		PlayerMovement.Instance.transform.position = rooms[2].transform.position;
@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public List<GameObject> botPrefabs;
-	public List<RoomWithHideouts> gameRooms;
+	public List<RoomScript> gameRooms;
 	public HidingBar hidingBar;
   
 	[SerializeField]

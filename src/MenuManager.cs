@@ -59,7 +59,8 @@ public class MenuManager : MonoBehaviour
 
         // Reads the saved coins. Falls back to the field's initial 0 when nothing is stored.
         money = PlayerPrefs.GetInt("Gold", _money);
-        screens[0].SetActive(true);
+        // Opens the screen saved under "MenuWindowN" by the game scene, the first when none is saved.
+        screens[PlayerPrefs.GetInt("MenuWindowN", 0)].SetActive(true);
     }
 
     public void SelectLevel(int index) => PlayerPrefs.SetInt("Level", index);

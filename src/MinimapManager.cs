@@ -82,8 +82,8 @@ public class MinimapManager : MonoBehaviour
             mmFloor1.SetActive(mmFloor1 == floor);
             mmFloor0.SetActive(mmFloor0 == floor);
 
-            // Passes 0 for mmFloor0, 2 for mmFloor1 and 1 for mmFloor2.
-            if (ChangeFloorEvent != null) ChangeFloorEvent(currentFloor == mmFloor0 ? 0 : currentFloor == mmFloor1 ? 2 : 1);
+            // Passes 0 for mmFloor0, 1 for mmFloor1 and 2 for mmFloor2, as the floors are numbered.
+            if (ChangeFloorEvent != null) ChangeFloorEvent(currentFloor == mmFloor0 ? 0 : currentFloor == mmFloor1 ? 1 : 2);
         }
     }
 

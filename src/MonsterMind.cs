@@ -162,13 +162,13 @@ public class MonsterMind : MonoBehaviour
     private void MakeNewRoute()
     {
         myAgent.speed = patrolSpeed;
-        // The return-to-hideout destination is set first but is overwritten below by the random or
-        // behind-door choice.
+        // The return to the hideout takes the route alone.
         if (iAmNurse && nurseStates[4])
         {
             myAgent.SetDestination(realHideoutInsideThisRoom.position);
             currentActionTimer = newRouteSwitchPeriod;
             constantLookUpTimer = lookUpPeriod;
+            return;
         }
         // The ten-second countdown starts once, the first time the player is confirmed hiding.
         if(iAmNurse && nurseStates[2] && !nurseStates[3]) { tenSecondsTimer = 10f; nurseStates[3] = true; }
