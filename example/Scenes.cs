@@ -149,7 +149,7 @@ public static class Scenes
 		girl.AddComponent<GirlGreetSpecial>();
 		girl.AddComponent<AudioSource>().clip = Asset<AudioClip>("girl greeting");
 		Col(girl, 0.5f, true);
-		var pizzaDoor = Obj("Pizza door", floors[2].transform, 5, 0, 0);
+		var pizzaDoor = Obj("Pizza door", floors[2].transform, 5, 0.6f, 0);
 		pizzaDoor.layer = doorsLayer;
 		pizzaDoor.AddComponent<Animator>();
 		pizzaDoor.AddComponent<CubePizzaDoor>();
