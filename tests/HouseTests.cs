@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class HouseTests : SceneTest
@@ -143,5 +144,39 @@ public class HouseTests : SceneTest
 		Assert.InRange(sparkles, 3, 5);
 		Assert.False(lamp.targetLight.enabled);
 		Assert.Equal(lamp.lampOff, lamp.lampRenderer.material);
+	}
+
+	[Fact]
+	public void G15_MinimapAndMap()
+	{
+		MinimapManager minimap = MinimapManager.Instance;
+		MonsterMind monster = Object.FindObjectOfType<MonsterMind>();
+		monster.enabled = true;
+		monster.GetComponent<UnityEngine.AI.NavMeshAgent>().ResetPath();
+		Assert.True(minimap.mmFloor2.activeSelf && !minimap.mmFloor1.activeSelf && !minimap.mmFloor0.activeSelf);
+
+		WalkTo(new Vector3(16, 9, -6));
+		Assert.True(minimap.minimapEnemyImage.enabled);
+		MinimapScript layer = minimap.mmFloor2.GetComponent<MinimapScript>();
+		Vector3 enemy = monster.transform.position;
+		Assert.Equal(new Vector2(1 * 4, -6 * 4), ((RectTransform)layer.transform).anchoredPosition);
+		Assert.Equal(new Vector2(-(enemy.x - 16) * 4, -(enemy.z + 6) * 4), layer.enemyRect.anchoredPosition);
+
+		WalkTo(new Vector3(16, 5, -6));
+		Assert.True(minimap.mmFloor1.activeSelf && !minimap.mmFloor2.activeSelf);
+		Assert.False(minimap.minimapEnemyImage.enabled);
+		var floor1 = DoorsManager.Instance.doors1.Select(d => d.transform).Concat(KeysManager.Instance.keys1.Select(k => k.transform));
+		Assert.Equal(floor1, monster.allThePossibleRoutePoints);
+
+		GameObject mapObject = mapcontroller.Instance.marksParent.parent.gameObject;
+		mapObject.SetActive(true);
+		MapManager map = mapObject.GetComponent<MapManager>();
+		Assert.Equal(minimap.mmFloor1.GetComponent<Image>().sprite, map.mapImage.sprite);
+		Assert.Equal(new Vector2(-1 * 4, 6 * 4), map.mapPlayer.anchoredPosition);
+
+		Image mark = mapcontroller.Instance.marksParent.GetComponentInChildren<Image>();
+		Vector3 exit = DoorsManager.Instance.doors2.Single(d => d.floorDoor).transform.position;
+		Assert.Equal("exit mark", mark.sprite.name);
+		Assert.Equal(new Vector2(-(exit.x - 15) * 4, -exit.z * 4), ((RectTransform)mark.transform).anchoredPosition);
 	}
 }
