@@ -18,7 +18,7 @@ public static class Program
 
 		UIManager ui = UIManager.Instance;
 		Console.WriteLine(ui.levelCompleteScreen.activeSelf ? "End screen: " + ui.levelCompleteText.text
-			: ui.gameOverScreen.activeSelf ? "Game over: " + ui.causeOfDeathText.text : "No end screen");
+			: ui.gameOverScreen.activeSelf ? "Game over. " + ui.causeOfDeathText.text : "No end screen");
 		Console.WriteLine("Coins: " + PlayerPrefs.GetInt("Gold") + ", saved night: " + (PlayerPrefs.GetInt("Difficulty") + 1));
 	}
 }
