@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return a ? (bool)b && ReferenceEquals(a, b) : !b; }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override string ToString() { return name; }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -188,7 +187,6 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-4f; }
@@ -615,7 +613,6 @@ namespace UnityEngine
 
 		public static void Register(string name, Action build) { scenes[name] = build; }
 		public static void LoadScene(string name) { Load(scenes[name]); }
-		public static string SceneToLoad { get { return Engine.pendingScene; } }
 
 		/// <summary>Ends the current scene and builds a new one: every object first, then Awake and OnEnable.</summary>
 		public static void Load(Action build)
