@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Concurrency;
-using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using UnityEngine;
@@ -22,12 +21,8 @@ namespace UniRx
 		public Pair(T previous, T current) { Previous = previous; Current = current; }
 	}
 
-	public class CompositeDisposable : IDisposable
-	{
-		readonly System.Reactive.Disposables.CompositeDisposable inner = new System.Reactive.Disposables.CompositeDisposable();
-		public void Add(IDisposable item) { inner.Add(item); }
-		public void Dispose() { inner.Dispose(); }
-	}
+	/// <summary>Only named as a field's type by the game; nothing is added to it.</summary>
+	public class CompositeDisposable { }
 
 	public class ReactiveProperty<T> : IDisposable
 	{
