@@ -97,16 +97,19 @@ public class MonsterMind : MonoBehaviour
         {
             allThePossibleRoutePoints.AddRange(DoorsManager.Instance.doors2.Select(d => d.transform));
             allThePossibleRoutePoints.AddRange(KeysManager.Instance.keys2.Select(d => d.transform));
+            allThePossibleRoutePoints.AddRange(HideoutManager.Instance.hideouts2);
         }
         if (myMainFloor == 1)
         {
             allThePossibleRoutePoints.AddRange(DoorsManager.Instance.doors1.Select(d => d.transform));
             allThePossibleRoutePoints.AddRange(KeysManager.Instance.keys1.Select(d => d.transform));
+            allThePossibleRoutePoints.AddRange(HideoutManager.Instance.hideouts1);
         }
         if (myMainFloor == 0)
         {
             allThePossibleRoutePoints.AddRange(DoorsManager.Instance.doors0.Select(d => d.transform));
             allThePossibleRoutePoints.AddRange(KeysManager.Instance.keys0.Select(d => d.transform));
+            allThePossibleRoutePoints.AddRange(HideoutManager.Instance.hideouts0);
         }
     }
 

@@ -165,7 +165,8 @@ public class HouseTests : SceneTest
 		WalkTo(new Vector3(16, 5, -6));
 		Assert.True(minimap.mmFloor1.activeSelf && !minimap.mmFloor2.activeSelf);
 		Assert.False(minimap.minimapEnemyImage.enabled);
-		var floor1 = DoorsManager.Instance.doors1.Select(d => d.transform).Concat(KeysManager.Instance.keys1.Select(k => k.transform));
+		var floor1 = DoorsManager.Instance.doors1.Select(d => d.transform).Concat(KeysManager.Instance.keys1.Select(k => k.transform))
+			.Concat(HideoutManager.Instance.hideouts1);
 		Assert.Equal(floor1, monster.allThePossibleRoutePoints);
 
 		GameObject mapObject = mapcontroller.Instance.marksParent.parent.gameObject;

@@ -39,7 +39,8 @@ public class MonsterTests : SceneTest
 		Assert.False(greet.enabled);
 		Assert.Equal(brain.patrolSpeed, agent.speed);
 		Assert.True(agent.hasPath);
-		var points = DoorsManager.Instance.doors2.Select(d => d.transform.position).Concat(KeysManager.Instance.keys2.Select(k => k.transform.position));
+		var points = DoorsManager.Instance.doors2.Select(d => d.transform.position).Concat(KeysManager.Instance.keys2.Select(k => k.transform.position))
+			.Concat(HideoutManager.Instance.hideouts2.Select(h => h.position));
 		Assert.Contains(agent.pathEndPosition, points);
 
 		Vector3 way = agent.pathEndPosition - brain.transform.position;
@@ -83,7 +84,7 @@ public class MonsterTests : SceneTest
 	}
 
 	[Fact]
-	public void G11_HideoutCheckFindsOnlyAPlayerHiddenTooLong()
+	public void G11_PatrolFindsOnlyAPlayerHiddenTooLong()
 	{
 		Greet();
 		brain.chanceToRevealHidingPlayer = 1f;
@@ -91,17 +92,24 @@ public class MonsterTests : SceneTest
 		WalkTo(hideout.transform.position + new Vector3(0, 0, -1.4f), 2.1f);
 		Assert.True(PlayerTriggers.Instance.isHiding);
 
-		Vector3 outside = hideout.transform.position + new Vector3(0, 0, -2.5f);
 		brain.transform.position = hideout.transform.position + new Vector3(0, 0, -1.8f);
 		EngineHost.Step();
 		Assert.Equal("", UIManager.Instance.causeOfDeathText.text);
 
-		PlayerTriggers.Instance.timeOfHiding = brain.maxPlayerHidingTime + 1;
-		brain.transform.position = outside;
-		EngineHost.Step();
-		brain.transform.position = hideout.transform.position + new Vector3(0, 0, -1.8f);
-		EngineHost.Step();
+		// The monster patrols on its own until it walks into the hideout again, the player hidden
+		// longer than maxPlayerHidingTime by then.
+		Vector3 destination = Vector3.zero;
+		float speed = 0;
+		EngineHost.Run(600f, () =>
+		{
+			destination = agent.pathEndPosition;
+			speed = agent.speed;
+			return UIManager.Instance.causeOfDeathText.text != "";
+		});
 		Assert.StartsWith("monster discovered your hideout", UIManager.Instance.causeOfDeathText.text);
+		Assert.True(PlayerTriggers.Instance.timeOfHiding > brain.maxPlayerHidingTime);
+		Assert.Equal(hideout.transform.position, destination);
+		Assert.Equal(brain.patrolSpeed, speed);
 	}
 
 	[Fact]
