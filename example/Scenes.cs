@@ -180,7 +180,7 @@ public static class Scenes
 		var topBar = Ui("Top bar", canvas.transform);
 		var mobileControl = Ui("Mobile control", canvas.transform);
 		var minimap = Ui("Minimap", canvas.transform);
-		var enemyIcon = Ui("Enemy icon", minimap.transform);
+		var enemyIcon = Ui("Enemy icon", minimap.transform, false);
 		var minimapManager = minimap.AddComponent<MinimapManager>();
 		minimapManager.minimapEnemyImage = enemyIcon.AddComponent<Image>();
 		minimapManager.topYFloor1 = 7;

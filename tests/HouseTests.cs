@@ -151,7 +151,9 @@ public class HouseTests : SceneTest
 	{
 		MinimapManager minimap = MinimapManager.Instance;
 		MonsterMind monster = Object.FindObjectOfType<MonsterMind>();
-		monster.enabled = true;
+		Assert.False(minimap.minimapEnemyImage.gameObject.activeSelf);
+		monster.GetComponent<MonsterGreet>().Trigger();
+		Assert.True(minimap.minimapEnemyImage.gameObject.activeSelf);
 		monster.GetComponent<UnityEngine.AI.NavMeshAgent>().ResetPath();
 		Assert.True(minimap.mmFloor2.activeSelf && !minimap.mmFloor1.activeSelf && !minimap.mmFloor0.activeSelf);
 
