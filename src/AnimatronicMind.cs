@@ -92,7 +92,7 @@ public class AnimatronicMind : MonoBehaviour
             }).AddTo(this);
 
         // True while a closed door is straight ahead; the agent is held still until it opens.
-        facingDoor = fovObserver.Select(x => (bool)x).ToReactiveProperty(false);
+        facingDoor = fovObserver.Select(x => (bool)x).ToReactiveProperty(false).AddTo(this);
 
         var brutforce = Observable.Interval(TimeSpan.FromSeconds(0.25f));
 

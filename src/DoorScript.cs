@@ -99,7 +99,7 @@ public class DoorScript : Triggerable {
 					newRot2 = door2.y + Time.deltaTime * speed;
 					if(doorNegative == null)
 						relative += Time.deltaTime * speed;
-					if (relative > max) {
+					if (relative >= max) {
 						newRot2 = door2_0 + max;
 						relative = max;
                         inProcess = false;
@@ -125,7 +125,7 @@ public class DoorScript : Triggerable {
 					newRot2 = door2.y - Time.deltaTime * speed;
 					if(doorNegative == null)
 						relative -= Time.deltaTime * speed;
-					if (relative < 0) {
+					if (relative <= 0) {
 						newRot2 = door2_0;
 						relative = 0;
                         inProcess = false;

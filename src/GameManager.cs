@@ -193,6 +193,7 @@ public class GameManager : MonoBehaviour {
 	public void GameOver()
 	{
 		runTimer = false;
+		trueLevelCompleteTimer = 0f;
 		UIManager.Instance.InitGameOver ();
 		// The game-over screen appears 3 seconds after death, counted in Update.
 		trueGameOverTimer = 3f;

@@ -60,6 +60,7 @@ public class HideoutScript : MonoBehaviour {
 		//3.1 rt rewrite
 		for(int i=1; i<rtKeys.Length; i++)
 			if(rtKeys[i].value - rtKeys[i-1].value > 180) rtKeys[i].value -= 360;
+			else if(rtKeys[i].value - rtKeys[i-1].value < -180) rtKeys[i].value += 360;
 		var rtAnim = new AnimationCurve(rtKeys);
 
 		var eulerb4 = player.eulerAngles;

@@ -29,11 +29,12 @@ public class HidingBar : MonoBehaviour
 			Init();
 			_sl.value = value;
 			// Below 0.01 the blinking label replaces the default one and loops its colour until a
-			// higher value kills the tween.
+			// higher value kills the tween; each such value restarts the one loop.
 			if(value < 0.01f)
 			{
 				defaultLabel.gameObject.SetActive(false);
 				blinkingLabel.gameObject.SetActive(true);
+				blinkingLabel.DOKill();
 				blinkingLabel.color = blinkColorOne;
 				blinkingLabel.DOColor(blinkColorTwo, 0.5f).SetEase(Ease.InOutSine).SetLoops(-1);
 			}

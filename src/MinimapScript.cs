@@ -30,7 +30,7 @@ public class MinimapScript : MonoBehaviour
     public void initEnemy()
     {
         if (enemy == null)
-            enemy = GameObject.FindGameObjectWithTag("Enemy").transform;
+            enemy = GameObject.FindGameObjectWithTag("Enemy")?.transform;
         if (enemy) minimapEnemy.SetActive(true);
 
         Update();

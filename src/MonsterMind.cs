@@ -123,10 +123,12 @@ public class MonsterMind : MonoBehaviour
     public void OpenDoorTransform(Transform tr)
     {
         Debug.Log("Открыта открыта    позиция " + tr.position);
-        // Door openings start a chase only after 120 seconds of real time since startup.
-        if (Time.realtimeSinceStartup > 120f)
+        // Door openings start a chase, and stop any relaxing, only after 120 seconds since the
+        // level loaded.
+        if (Time.timeSinceLevelLoad > 120f)
         {
             isChasingPlayer = true;
+            isRelaxing = false;
             currentActionTimer = checkPlayerWhileChasingPeriod;
             myAgent.speed = chaseSpeed;
             myAgent.SetDestination(tr.position);
@@ -290,7 +292,7 @@ public class MonsterMind : MonoBehaviour
             }
             // Reaching the end of the chase path ends the chase. A closed door ahead may be
             // opened, faked for 3 s, or the monster relaxes.
-            if (!myAgent.hasPath)
+            if (!myAgent.hasPath && !myAgent.pathPending)
             {
                 isChasingPlayer = false;
                 if (myTriggers.approachingTheDoorFromOutside &&

@@ -58,6 +58,7 @@ void Update()
 			// Releasing the button switches the component off, and it stays off until
 			// SetIsOn(true) is called.
 			isOn=false;
+			b=false;
 			dy=0;
 			dx=0;
 			}

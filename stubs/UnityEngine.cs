@@ -278,6 +278,7 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float fixedDeltaTime { get; internal set; } = 0.02f;
 		public static float realtimeSinceStartup { get; internal set; }
+		public static float timeSinceLevelLoad { get; internal set; }
 	}
 
 	public static class PlayerPrefs
@@ -617,6 +618,7 @@ namespace UnityEngine
 		{
 			Engine.pendingScene = null;
 			DG.Tweening.DOTween.active.Clear();
+			Time.timeSinceLevelLoad = 0;
 			Engine.Load(build);
 		}
 
@@ -643,6 +645,7 @@ namespace UnityEngine
 			Time.unscaledTime += dt;
 			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;
+			Time.timeSinceLevelLoad += Time.deltaTime;
 			for (bool more = true; more;)
 			{
 				more = false;

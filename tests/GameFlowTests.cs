@@ -111,6 +111,18 @@ public class CaughtTests : SceneTest
 		Assert.Contains("Lose Level 0", LANRIDORFlurry.Instance.Sent);
 		Assert.Equal(0f, Time.timeScale);
 	}
+
+	[Fact]
+	public void G4_CaughtJustBeforeDawnIsNoWin()
+	{
+		LoadGame();
+		GameManager.Instance.trueLevelCompleteTimer = 1f;
+		PlayerMovement.Instance.Die();
+		EngineHost.Run(3.1f);
+		Assert.True(UIManager.Instance.gameOverScreen.activeSelf);
+		Assert.DoesNotContain("Win Level 0", LANRIDORFlurry.Instance.Sent);
+		Assert.Equal(0, PlayerPrefs.GetInt("Difficulty"));
+	}
 }
 
 public class LeaveTests : SceneTest

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -22,7 +23,9 @@ public class HidingTests : SceneTest
 		GameObject bar = GameManager.Instance.hidingBar.gameObject;
 		PlayerTriggers triggers = PlayerTriggers.Instance;
 
+		Player.eulerAngles = new Vector3(0, 300, 0);
 		WalkTo(hideout.transform.position + new Vector3(0, 0, -1.4f));
+		Assert.InRange(Player.eulerAngles.y, 300f, 360f);
 		Assert.False(ui.mobileControl.activeSelf);
 		Assert.True(bar.activeSelf);
 		Assert.False(PlayerMovement.Instance.enabled);
@@ -84,5 +87,9 @@ public class HidingTests : SceneTest
 		blinking = bar.blinkingLabel.color;
 		EngineHost.Run(0.2f);
 		Assert.Equal(blinking.g, bar.blinkingLabel.color.g);
+
+		bar.Value = 0.005f;
+		bar.Value = 0.005f;
+		Assert.Equal(1, bar.blinkingLabel.DOKill());
 	}
 }

@@ -33,7 +33,7 @@ public class HouseTests : SceneTest
 		Assert.Equal(door.transform, opened);
 		EngineHost.Run(1f);
 		Assert.Equal(360f - 85f, door.doorNegative.localRotation.eulerAngles.y, 2);
-		Assert.InRange(door.doorPositive.localRotation.eulerAngles.y, 85f, 87f);
+		Assert.Equal(85f, door.doorPositive.localRotation.eulerAngles.y, 2);
 
 		opened = null;
 		WalkInto(door);
@@ -149,6 +149,7 @@ public class HouseTests : SceneTest
 	[Fact]
 	public void G15_MinimapAndMap()
 	{
+		Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Error"));
 		MinimapManager minimap = MinimapManager.Instance;
 		MonsterMind monster = Object.FindObjectOfType<MonsterMind>();
 		Assert.False(minimap.minimapEnemyImage.gameObject.activeSelf);

@@ -84,6 +84,21 @@ public class MonsterTests : SceneTest
 	}
 
 	[Fact]
+	public void G11_DoorOpenedWhileRestingIsChased()
+	{
+		brain.chanceToOpenDoorWhilePatroling = 0f;
+		Greet();
+		Animator anim = brain.GetComponent<Animator>();
+		EngineHost.Run(300f, () => Time.timeSinceLevelLoad > 120f && Equals(EngineHost.Parameter(anim, "Walking"), false));
+		DoorScript door = DoorsManager.Instance.doors2.Where(d => !d.locked).OrderBy(d => Vector3.Distance(d.transform.position, brain.transform.position)).Last();
+		door.BotTrigger(false);
+		door.PlayerTrigger();
+		EngineHost.Run(2.1f);
+		Assert.Equal(brain.chaseSpeed, agent.speed);
+		Assert.Equal(door.transform.position, agent.pathEndPosition);
+	}
+
+	[Fact]
 	public void G11_PatrolFindsOnlyAPlayerHiddenTooLong()
 	{
 		Greet();
