@@ -21,7 +21,7 @@ public class MenuManager : MonoBehaviour
     {
         get
         {
-            if ((Object) _instance == (Object) null)
+            if (_instance == null)
                 _instance = FindObjectOfType<MenuManager>();
             return _instance;
         }
