@@ -11,8 +11,8 @@ public class MinimapManager : MonoBehaviour
     /// <summary>
     /// Listeners receive a floor number on each change.
     /// </summary>
-    private delegate void ChadgeFloor(int i);
-    private event ChadgeFloor ChangeFloorEvent;
+    private delegate void ChangeFloor(int i);
+    private event ChangeFloor ChangeFloorEvent;
 
     public static MinimapManager Instance
     {
