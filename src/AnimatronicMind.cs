@@ -12,7 +12,7 @@ public class AnimatronicMind : MonoBehaviour
 
     private MonsterVision vision;
 
-    private RoomScript[] mahPath = null;
+    private RoomScript[] myPath = null;
 
     [SerializeField] private System.Collections.Generic.List<GameObject> m_rageIndicators;
     [SerializeField] private Collider m_sensor;
@@ -31,7 +31,7 @@ public class AnimatronicMind : MonoBehaviour
         vision = GetComponentInChildren<MonsterVision>();
         anim = GetComponentInChildren<Animator>();
         // Shuffled once per spawn, so each monster walks the same rooms in its own random order.
-        mahPath = GameManager.Instance.gameRooms.OrderBy(_ => UnityEngine.Random.value).ToArray();
+        myPath = GameManager.Instance.gameRooms.OrderBy(_ => UnityEngine.Random.value).ToArray();
         agent.speed = config.Speed;
         this.SetRage(false);
         
@@ -41,16 +41,16 @@ public class AnimatronicMind : MonoBehaviour
         {
             // The tick count modulo room count cycles through the shuffled list; with 4 rooms,
             // ticks 0..5 give 0,1,2,3,0,1.
-            long a = x % mahPath.Length;
+            long roomIndex = x % myPath.Length;
             NavMeshHit hit;
             // Skips this tick when no navmesh point lies within 3 units of the room; a later tick
             // moves on to the next room.
-            if (!NavMesh.SamplePosition(mahPath[a].transform.position, out hit, 3f, 1))
+            if (!NavMesh.SamplePosition(myPath[roomIndex].transform.position, out hit, 3f, 1))
             {
                 return;
             }
             agent.SetDestination(hit.position);
-            print("to " + mahPath[a].gameObject.name);
+            print("to " + myPath[roomIndex].gameObject.name);
         }).AddTo(this);
 
         // While chasing, the destination is refreshed every half second rather than every frame.
@@ -65,13 +65,13 @@ public class AnimatronicMind : MonoBehaviour
 
         // Shared by the raycast and the later selectors, so the collider read after the raycast is
         // from that same ray.
-        RaycastHit hinf = new RaycastHit();
-        var fovObserver = Observable.Interval(TimeSpan.FromSeconds(0.2f))
-            .Select(a => Physics.Raycast(new Ray(vision.transform.position, vision.transform.forward), out hinf, 1.5f, LayerMask.GetMask("doors")))
-            .Select(fnd => fnd ? hinf.collider.GetComponentInParent<CubePizzaDoor>() : null).Select(door => !door || door.State ? null : door)
+        RaycastHit hitInfo = new RaycastHit();
+        var doorAhead = Observable.Interval(TimeSpan.FromSeconds(0.2f))
+            .Select(a => Physics.Raycast(new Ray(vision.transform.position, vision.transform.forward), out hitInfo, 1.5f, LayerMask.GetMask("doors")))
+            .Select(fnd => fnd ? hitInfo.collider.GetComponentInParent<CubePizzaDoor>() : null).Select(door => !door || door.State ? null : door)
             .DistinctUntilChanged();
 
-        fovObserver
+        doorAhead
             .Subscribe(door =>
             {
                 if (!door)
@@ -79,7 +79,7 @@ public class AnimatronicMind : MonoBehaviour
                     return;
                 }
                 door.State = true;
-                var dCol = hinf.collider;
+                var dCol = hitInfo.collider;
                 if (config.closesDoorsBehind)
                 {
                     // The door closes only after this sensor leaves that door's collider, once.
@@ -92,9 +92,9 @@ public class AnimatronicMind : MonoBehaviour
             }).AddTo(this);
 
         // True while a closed door is straight ahead; the agent is held still until it opens.
-        facingDoor = fovObserver.Select(x => (bool)x).ToReactiveProperty(false).AddTo(this);
+        facingDoor = doorAhead.Select(x => (bool)x).ToReactiveProperty(false).AddTo(this);
 
-        var brutforce = Observable.Interval(TimeSpan.FromSeconds(0.25f));
+        var sightTicks = Observable.Interval(TimeSpan.FromSeconds(0.25f));
 
         Observable.EveryUpdate()
             .Where(_ => facingDoor.Value || freeze)
@@ -104,7 +104,7 @@ public class AnimatronicMind : MonoBehaviour
                 agent.velocity = Vector3.zero;
             }).AddTo(this);
 
-        brutforce
+        sightTicks
             .Select(a => vision.CheckForPlayer(false)).Where(see => see && target && !PlayerBoosters.Instance.invincible_on && (PlayerMovement.Instance.transform.position - transform.position).magnitude < config.playerCatchDistance * (PlayerMovement.Instance.enabled ? 1f : 2.5f)).Take(1)
             .Subscribe(_ =>
             {
@@ -116,17 +116,17 @@ public class AnimatronicMind : MonoBehaviour
 
         // Blocks new sight checks while a delayed confirm or loss check is pending, so delays
         // never stack.
-        bool dcall = false;
-        brutforce.Select(_ => vision.CheckForPlayer(false)).Where(_ => !freeze && !dcall).Subscribe(seePlayer =>
+        bool checkPending = false;
+        sightTicks.Select(_ => vision.CheckForPlayer(false)).Where(_ => !freeze && !checkPending).Subscribe(seePlayer =>
         {
             if (seePlayer && !target && !PlayerTriggers.Instance.isHiding && !PlayerBoosters.Instance.invisible_on)
             {
-                dcall = true;
+                checkPending = true;
                 print(gameObject.name+" saw player");
                 // Sight must still hold after one second before the monster becomes aggressive.
                 Observable.ReturnUnit().Delay(TimeSpan.FromSeconds(1f)).Subscribe(_ =>
                 {
-                    dcall = false;
+                    checkPending = false;
                     if (vision.CheckForPlayer(false))
                     {
                         print(gameObject.name+" become agressive");
@@ -140,12 +140,12 @@ public class AnimatronicMind : MonoBehaviour
             {
                 if(target)
                 {
-                    dcall = true;
+                    checkPending = true;
                     print(gameObject.name+" cant see player");
                     // Invisibility shortens the time before the chase is dropped to half a second.
                     Observable.ReturnUnit().Delay(TimeSpan.FromSeconds(PlayerBoosters.Instance.invisible_on ? 0.5f : config.lostPlayerTime)).Subscribe(_ =>
                     {
-                        dcall = false;
+                        checkPending = false;
                         if(!vision.CheckForPlayer(false) || PlayerBoosters.Instance.invisible_on)
                         {
                             SetRage(false);
@@ -181,11 +181,11 @@ public class AnimatronicMind : MonoBehaviour
         }).AddTo(this);
     }
 
-    private void SetRage(bool okda)
+    private void SetRage(bool active)
     {
         m_rageIndicators.ForEach(x =>
         {
-            x.SetActive(okda);
+            x.SetActive(active);
         });
     }
 }
