@@ -49,35 +49,35 @@ public class RoomManagger : MonoBehaviour {
         RoomScript RoomFirstKey = room0.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveSecondKey == false);
         // Marks this room so the second-key pick skips it; the flag stays set afterwards.
         RoomFirstKey.canTHaveFirstKey = true;
-        RoomScript RoomSeccondKey = room0.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveFirstKey == false);
+        RoomScript RoomSecondKey = room0.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveFirstKey == false);
         
         KeyScript FirstKey = RoomFirstKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
-        KeyScript SecondKey = RoomSeccondKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
+        KeyScript SecondKey = RoomSecondKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
 
         
 
        
 
-        foreach (var dor in RoomFirstKey.doorInRoom)
+        foreach (var door in RoomFirstKey.doorInRoom)
         {
-            dor.locked = true;
-            dor.opensMe = SecondKey;
+            door.locked = true;
+            door.opensMe = SecondKey;
         }
 
         // First throws if no door in the list has the flag. floor0 rooms pair with the doors2 and
         // keys2 lists.
-        DoorScript doo = DoorsManager.Instance.doors2.First(d => d.floorDoor == true); 
-        doo.locked = true;
-        doo.opensMe = FirstKey;
+        DoorScript exitDoor = DoorsManager.Instance.doors2.First(d => d.floorDoor == true); 
+        exitDoor.locked = true;
+        exitDoor.opensMe = FirstKey;
 
 
         // Only the two chosen key spots stay active; every other spot in the list is hidden.
-        foreach (var keyss in KeysManager.Instance.keys2)
+        foreach (var keySpot in KeysManager.Instance.keys2)
         {
-            if (keyss == SecondKey || keyss == FirstKey)
-                keyss.gameObject.SetActive(true);
+            if (keySpot == SecondKey || keySpot == FirstKey)
+                keySpot.gameObject.SetActive(true);
             else
-                keyss.gameObject.SetActive(false);
+                keySpot.gameObject.SetActive(false);
         }
         // A random model is parented to each spot at its local origin: a normal key for the
         // second, a floor key for the first.
@@ -92,29 +92,29 @@ public class RoomManagger : MonoBehaviour {
 
         RoomFirstKey = room1.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveSecondKey == false);
         RoomFirstKey.canTHaveFirstKey = true;
-        RoomSeccondKey = room1.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveFirstKey == false);
+        RoomSecondKey = room1.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveFirstKey == false);
         
         FirstKey = RoomFirstKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
-        SecondKey = RoomSeccondKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
+        SecondKey = RoomSecondKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
 
 
-        foreach (var dor in RoomFirstKey.doorInRoom)
+        foreach (var door in RoomFirstKey.doorInRoom)
         {
-            dor.locked = true;
-            dor.opensMe = SecondKey;
+            door.locked = true;
+            door.opensMe = SecondKey;
         }
 
-        doo = DoorsManager.Instance.doors1.First(d => d.floorDoor == true); 
-        doo.locked = true;
-        doo.opensMe = FirstKey;
+        exitDoor = DoorsManager.Instance.doors1.First(d => d.floorDoor == true); 
+        exitDoor.locked = true;
+        exitDoor.opensMe = FirstKey;
 
 
-        foreach (var keyss in KeysManager.Instance.keys1)
+        foreach (var keySpot in KeysManager.Instance.keys1)
         {
-            if (keyss == SecondKey || keyss == FirstKey)
-                keyss.gameObject.SetActive(true);
+            if (keySpot == SecondKey || keySpot == FirstKey)
+                keySpot.gameObject.SetActive(true);
             else
-                keyss.gameObject.SetActive(false);
+                keySpot.gameObject.SetActive(false);
         }
         Instantiate(KeysManager.Instance.normalKeyPrefabs.OrderBy(random => Random.Range(0f, 1f)).First(),SecondKey.transform, false);
         Instantiate(KeysManager.Instance.floorKeyPrefab.OrderBy(random => Random.Range(0f, 1f)).First(),FirstKey.transform, false);
@@ -124,30 +124,30 @@ public class RoomManagger : MonoBehaviour {
 
         RoomFirstKey = room2.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveSecondKey == false);
         RoomFirstKey.canTHaveFirstKey = true;
-        RoomSeccondKey = room2.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveFirstKey == false);
+        RoomSecondKey = room2.OrderBy(random => Random.Range(0f, 1f)).First(k => k.keyInRoom.Length > 0 && k.canTHaveFirstKey == false);
         
         FirstKey = RoomFirstKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
-        SecondKey = RoomSeccondKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
+        SecondKey = RoomSecondKey.keyInRoom.OrderBy(random => Random.Range(0f, 1f)).First();
 
 
-        foreach (var dor in RoomFirstKey.doorInRoom)
+        foreach (var door in RoomFirstKey.doorInRoom)
         {
-            dor.locked = true;
-            dor.opensMe = SecondKey;
+            door.locked = true;
+            door.opensMe = SecondKey;
         }
 
         // The last floor locks the game door rather than a floor door.
-        doo = DoorsManager.Instance.doors0.First(d => d.gameDoor == true); 
-        doo.locked = true;
-        doo.opensMe = FirstKey;
+        exitDoor = DoorsManager.Instance.doors0.First(d => d.gameDoor == true); 
+        exitDoor.locked = true;
+        exitDoor.opensMe = FirstKey;
 
 
-        foreach (var keyss in KeysManager.Instance.keys0)
+        foreach (var keySpot in KeysManager.Instance.keys0)
         {
-            if (keyss == SecondKey || keyss == FirstKey)
-                keyss.gameObject.SetActive(true);
+            if (keySpot == SecondKey || keySpot == FirstKey)
+                keySpot.gameObject.SetActive(true);
             else
-                keyss.gameObject.SetActive(false);
+                keySpot.gameObject.SetActive(false);
         }
         Instantiate(KeysManager.Instance.normalKeyPrefabs.OrderBy(random => Random.Range(0f, 1f)).First(),SecondKey.transform, false);
         Instantiate(KeysManager.Instance.floorKeyPrefab.OrderBy(random => Random.Range(0f, 1f)).First(),FirstKey.transform, false);
