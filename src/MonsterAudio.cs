@@ -45,7 +45,7 @@ public class MonsterAudio : MonoBehaviour
         var footsteps = isBigMonster ? footstepsBig : footstepsNormal;
         // Shuffles the clips and picks one that differs from the last. First throws when no clip
         // differs, so after the first step at least two distinct clips are needed.
-        var stepClip = footsteps.OrderBy((AudioClip random) => Random.Range(0f, 1f)).First((AudioClip f) => f != prevStepClip);
+        var stepClip = footsteps.OrderBy(random => Random.Range(0f, 1f)).First(clip => clip != prevStepClip);
         if (footstep.isPlaying) footstep.Stop();
         footstep.PlayOneShot(stepClip);
         Moan();
