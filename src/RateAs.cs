@@ -24,9 +24,7 @@ public class RateAs : MonoBehaviour {
 	/// </summary>
 	private string GetEmail()
 	{
-		string email = string.Empty;
-				
-		email = Application.companyName.ToLower().Trim().Replace(" ", string.Empty);
+		string email = Application.companyName.ToLower().Trim().Replace(" ", string.Empty);
 		
 		switch(email)
 		{
