@@ -39,25 +39,25 @@ public class LampLight : MonoBehaviour {
 			if(uniTimer < 0)
 			{
 				isBlinking = true;
-				var rt = Random.Range(MIN_TIME_TOTAL_BLINK, MAX_TIME_TOTAL_BLINK);
+				var timeLeft = Random.Range(MIN_TIME_TOTAL_BLINK, MAX_TIME_TOTAL_BLINK);
 				// The integer Range excludes its maximum, so a burst has 3 to 5 sparkles.
-				var lp = Random.Range(MIN_SPARKLE_AMOUNT, MAX_SPARKLE_AMOUNT);
-				oneSparkle = new float[lp];
-				initSparkle = new float[lp];
-				for(int i=0; i<lp; i++)
+				var sparkleCount = Random.Range(MIN_SPARKLE_AMOUNT, MAX_SPARKLE_AMOUNT);
+				oneSparkle = new float[sparkleCount];
+				initSparkle = new float[sparkleCount];
+				for(int i=0; i<sparkleCount; i++)
 				{
 					// The last sparkle takes whatever time remains, so the sparkles add up to the
 					// burst length.
-					if(i+1 == lp) //Last
+					if(i+1 == sparkleCount) //Last
 					{
-						oneSparkle[i] = rt;
+						oneSparkle[i] = timeLeft;
 					}
 					else
 					{
 						// Each earlier sparkle gets about an equal share of what remains, varied
 						// by ±20%.
-						var distOn = rt / (lp - i) * (Random.Range(0.8f, 1.2f));
-						rt-= distOn;
+						var distOn = timeLeft / (sparkleCount - i) * (Random.Range(0.8f, 1.2f));
+						timeLeft-= distOn;
 						oneSparkle[i] = distOn;
 					}
 					// The lamp is lit for 40 to 80% of each sparkle and dark for the rest.
@@ -70,7 +70,7 @@ public class LampLight : MonoBehaviour {
 		else
 		{
 			
-			targetLight.enabled = uniTimer>0 ? true : false;
+			targetLight.enabled = uniTimer>0;
 			lampRenderer.material = uniTimer>0 ? lampOn : lampOff;
 			uniTimer-= Time.deltaTime;
 			// The timer counts from the lit time down to minus the dark time. For example, a 1 s
