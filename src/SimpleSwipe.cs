@@ -15,8 +15,8 @@ private float mouseCurrX;
 private float mousePrevX;
 private float mouseCurrY;
 private float mousePrevY;
-private bool b;
-private float dt;
+private bool isTracking;
+private float trackingTime;
 //--------------------------------------------------------------------------------------
 public void SetIsOn (bool b)
 	{
@@ -40,10 +40,10 @@ void Update()
 		{
 		if(Input.GetMouseButtonDown(0))
 			{
-			// Tracking runs while dt stays at or above zero. Starting it at 1000 means a press is
-			// tracked for about 1000 seconds.
-			dt = 1000.0f;
-			b = true;
+			// Tracking runs while trackingTime stays at or above zero. Starting it at 1000 means a
+			// press is tracked for about 1000 seconds.
+			trackingTime = 1000.0f;
+			isTracking = true;
 			dy = 0;
 
 			mouseCurrX = Input.mousePosition.x;
@@ -58,29 +58,29 @@ void Update()
 			// Releasing the button switches the component off, and it stays off until
 			// SetIsOn(true) is called.
 			isOn=false;
-			b=false;
+			isTracking=false;
 			dy=0;
 			dx=0;
 			}
 
-		if(dt < 0)
+		if(trackingTime < 0)
 			{
-			dt = 0;
-			b = false;
+			trackingTime = 0;
+			isTracking = false;
 			}
 		else
 			{
 			if(isUnscaledDeltaTime==true)
 				{
-				dt-= Time.unscaledDeltaTime;
+				trackingTime-= Time.unscaledDeltaTime;
 				}
 			else
 				{
-				dt-= Time.deltaTime;
+				trackingTime-= Time.deltaTime;
 				}
 
 
-		if(b)
+		if(isTracking)
 			{
 			mousePrevX = mouseCurrX;
 			mouseCurrX = Input.mousePosition.x;
