@@ -4,19 +4,19 @@ public class ShowHide : MonoBehaviour {
 
 	public GameObject[] menu;
 	public GameObject[] btns;
-	bool b;
+	bool anyMenuActive;
 	int i;
 
 	void Update()
 	{
 		// Buttons stay visible only while at least one listed menu is active; null menus are
 		// ignored.
-		b=false;
+		anyMenuActive=false;
 		
 		foreach(GameObject m in menu)
 			if(m!=null)
-				if(m.activeSelf) b=true;
+				if(m.activeSelf) anyMenuActive=true;
 		
-		foreach(GameObject m in btns) m.SetActive(b);
+		foreach(GameObject m in btns) m.SetActive(anyMenuActive);
 	}
 }
