@@ -63,11 +63,11 @@ public class HideoutScript : MonoBehaviour {
 			else if(rtKeys[i].value - rtKeys[i-1].value < -180) rtKeys[i].value += 360;
 		var rtAnim = new AnimationCurve(rtKeys);
 
-		var eulerb4 = player.eulerAngles;
+		var startEuler = player.eulerAngles;
 		// Tweening from 0 to duration over duration makes prc the elapsed time, the same scale as
 		// the key times.
 		DOVirtual.Float(0, duration, duration, (prc) => {
-			player.eulerAngles = new Vector3 (eulerb4.x, rtAnim.Evaluate (prc), eulerb4.z);
+			player.eulerAngles = new Vector3 (startEuler.x, rtAnim.Evaluate (prc), startEuler.z);
 		});
 		
 		//3. Tween
