@@ -4,32 +4,32 @@ public class Resizer : MonoBehaviour {
 
 	public float w = 4f;
 	public float h = 3f;
-	float k = 1f;
+	float designAspect = 1f;
 	public GameObject[] btn;
-	Vector3[] vbtn;
-	float cw, ch, ck;
+	Vector3[] startPositions;
+	float cw, ch, screenAspect;
 	
 	public void ResizeGUI()
 	{
 		// Design aspect ratio, 4/3 by default.
-		k = w/h;
+		designAspect = w/h;
 		
 		cw = Screen.width;
 		ch = Screen.height;
 		
-		ck = cw/ch;
+		screenAspect = cw/ch;
 		
 		for(int i=0; i<btn.Length; ++i)
-			btn[i].transform.position = new Vector3( vbtn[i].x * ck/k, vbtn[i].y, vbtn[i].z);
+			btn[i].transform.position = new Vector3( startPositions[i].x * screenAspect/designAspect, startPositions[i].y, startPositions[i].z);
 	}
 		
 	public void Awake() {				
 		// Positions are captured once so repeated resizes scale from the originals instead of
 		// compounding.
-		vbtn = new Vector3[btn.Length];
+		startPositions = new Vector3[btn.Length];
 		
 		for(int i=0; i<btn.Length; ++i)
-			vbtn[i] = btn[i].transform.position;
+			startPositions[i] = btn[i].transform.position;
 
 		ResizeGUI();
 	}
